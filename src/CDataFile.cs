@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace HierarchicalViewer
+{
+    class CDataFile
+    {
+        private string m_Filename;
+        private List<CDataBlock> m_Blocks;
+        private string m_RawData;
+
+        public CDataFile( string filename )
+        {
+            m_Filename = filename;
+            m_Blocks = new List<CDataBlock>();
+
+            // A missing file gives an empty block list rather than an error.
+            if ( !File.Exists( filename ) )
+                return;
+            StreamReader fin = new StreamReader( filename );
+            m_RawData = fin.ReadToEnd();
+            fin.Close();
+            List<string> blocks = SplitTopLevelBlocks( m_RawData );
+            foreach ( var block in blocks )
+            {
+                m_Blocks.Add( new CDataBlock( block ) );
+            }
+        }
+
+        public List<CDataBlock> GetBlocks( string name )
+        {
+            List<CDataBlock> foundBlockList = new List<CDataBlock>();
+
+
+            foreach ( var block in m_Blocks )
+            {
+                // Matches names case-insensitively at top level, then adds nested matches from
+                // each block.
+                if ( block.GetName().ToLower() == name.ToLower() )
+                {
+                    foundBlockList.Add( block );
+                }
+                // search sub blocks recursivly
+                foundBlockList.AddRange( block.GetSubBlocks( name ) );
+
+            }
+            return foundBlockList;
+        }
+
+        /// <summary>
+        /// Counts non-overlapping occurrences of subStr in Str; scanning stops when IndexOf returns
+        /// -1.
+        /// </summary>
+        public static Int32 CountSubStrs( string subStr, string Str )
+        {
+            Int32 Count = 0;
+            Int32 start = 0;
+
+            while( start < Str.Length && start >= 0 )
+            {
+                start = Str.IndexOf( subStr, start );
+                if ( start >= 0 )
+                {
+                    Count++;
+                    start += subStr.Length;
+                }
+            }
+            return Count;
+        }
+
+        public static List<string> SplitTopLevelBlocks( string data )
+        {
+            List<string> Blocks = new List<string>();
+            int cNextTagPos = 0;
+            string strTagOpen = "";
+            string cCloseTag = "";
+            while ( cNextTagPos < data.Length )
+            {
+                cNextTagPos = data.IndexOf( "[", cNextTagPos );
+                if ( cNextTagPos < 0 )
+                {
+                    return Blocks;
+                }
+
+                // Assumes every "[" has a matching "]" after it; the open tag includes both
+                // brackets.
+                int endTag = data.IndexOf( ']', cNextTagPos );
+                strTagOpen = data.Substring( cNextTagPos, endTag - cNextTagPos + 1 );
+                cCloseTag = strTagOpen.Replace( "[", "[/" );
+                int cEndBlock = data.IndexOf( cCloseTag, cNextTagPos );
+                // Counts opening tags of the same name inside the current span; each extra one
+                // means a nested block of that name, so the search moves to the next close tag
+                // until the counts match.
+                for ( int Level = 0; CountSubStrs( strTagOpen, data.Substring( cNextTagPos, cEndBlock - cNextTagPos ) ) != Level && cEndBlock >= 0; Level++ )
+                {
+                    cEndBlock = data.IndexOf( cCloseTag, cEndBlock );
+                }
+                // The extra character past the close tag is kept in the block text, so a block
+                // string includes one trailing character.
+                Blocks.Add( data.Substring( cNextTagPos, cEndBlock - cNextTagPos + cCloseTag.Length + 1 ) );
+                // Scanning resumes after the block and its trailing character, so a tag inside a
+                // block is never taken as top level.
+                cNextTagPos = cEndBlock + cCloseTag.Length + 1;
+            }
+
+
+            return Blocks;
+        }
+    }
+}

@@ -35,7 +35,7 @@ namespace HierarchicalViewer
             }
 
             // find properties
-            data = data.Replace( "\r\n", "^" );
+            data = data.Replace( "\r\n", "^" ).Replace( "\n", "^" );
             string[] strProperties = data.Split( "^".ToCharArray() );
             m_Properties = new List<CDataProperty>();
             foreach ( var prop in strProperties )

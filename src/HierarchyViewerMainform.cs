@@ -15,8 +15,8 @@ namespace HierarchicalViewer
         /// </summary>
         string                         m_FileAndPath  = "";
         /// <summary>
-        /// Header path as stored in the CONFIG block, usually relative and joined straight onto
-        /// Application.StartupPath when the header is written. Empty means no header has been
+        /// Header path as stored in the CONFIG block, usually relative to Application.ExecutablePath
+        /// and resolved against it when the header is written. Empty means no header has been
         /// chosen, and Save refuses to run.
         /// </summary>
         string                         m_HeaderAndPath = "";
@@ -57,14 +57,12 @@ namespace HierarchicalViewer
             {
                 string fileName = commandLineArgs[1];
                 string dirName = System.IO.Path.GetDirectoryName(fileName);
-                // Leading slashes are trimmed, so a path like "\foo" is checked as "foo" and
-                // counts as relative.
-                dirName = dirName.TrimStart("\\/".ToCharArray());
+                // Leading backslashes are trimmed, so a Windows path like "\foo" is checked as "foo"
+                // and counts as relative; a leading "/" (an absolute path under Mono) stays rooted.
+                dirName = dirName.TrimStart("\\".ToCharArray());
                 if (System.IO.Path.IsPathRooted(dirName) == false)
                 {
-                    // Plain concatenation with no separator between the two parts, so the result
-                    // depends on how the argument is written.
-                    fileName = System.IO.Directory.GetCurrentDirectory() + fileName;
+                    fileName = System.IO.Path.Combine(System.IO.Directory.GetCurrentDirectory(), fileName.TrimStart("\\/".ToCharArray()));
                 }
                 if (System.IO.File.Exists(fileName))
                 {
@@ -76,6 +74,12 @@ namespace HierarchicalViewer
                         MessageBox.Show("Failed to load: " + fileName);
                         m_NodeIDs.Clear();
                         treeView.Nodes.Clear();
+                    }
+                    else
+                    {
+                        m_FileAndPath = fileName;
+                        saveToolStripMenuItem.Enabled = true;
+                        setNeedsToSave(false);
                     }
                 }
             }
@@ -269,7 +273,7 @@ private void createChildNodesOnLoad(List<CDataBlock> childNodes)
                 return;
             }
 
-            string headerName = m_HeaderAndPath.Substring(m_HeaderAndPath.LastIndexOf("\\") + 1);
+            string headerName = m_HeaderAndPath.Substring(m_HeaderAndPath.LastIndexOfAny("\\/".ToCharArray()) + 1);
             headerName = headerName.Substring(0, headerName.IndexOf("."));
             if (headerName == "")
             {
@@ -280,7 +284,10 @@ private void createChildNodesOnLoad(List<CDataBlock> childNodes)
             headerName = headerName.ToUpper();
 
             // A fixed temp file beside the exe, overwritten on every save.
-            string tempFile = Application.StartupPath + "\\tmp.tmp";
+            string tempFile = Path.Combine(Application.StartupPath, "tmp.tmp");
+            // The stored path is relative to the exe file itself, so its first ".." leaves the
+            // exe's name.
+            string headerFile = Path.GetFullPath(Path.Combine(Application.ExecutablePath, m_HeaderAndPath.Replace('\\', '/')));
 
             System.IO.FileStream tempstream = new System.IO.FileStream(tempFile, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.ReadWrite);
             System.IO.StreamWriter tempsw = new System.IO.StreamWriter(tempstream, Encoding.ASCII);
@@ -344,11 +351,9 @@ private void createChildNodesOnLoad(List<CDataBlock> childNodes)
                     }
                     {
                         {
-                            // The stored header path is appended straight onto StartupPath with no
-                            // separator.
-                            if (File.Exists(Application.StartupPath + m_HeaderAndPath))
+                            if (File.Exists(headerFile))
                             {
-                                StreamReader sr = new StreamReader(Application.StartupPath + m_HeaderAndPath);
+                                StreamReader sr = new StreamReader(headerFile);
                                 string data = sr.ReadToEnd();
                                 sr.Close();
                                 if (data == tempdata)
@@ -360,7 +365,7 @@ private void createChildNodesOnLoad(List<CDataBlock> childNodes)
                                 {
                                     if (different)
                                     {
-                                        System.IO.FileStream stream = new System.IO.FileStream(Application.StartupPath + m_HeaderAndPath, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.ReadWrite);
+                                        System.IO.FileStream stream = new System.IO.FileStream(headerFile, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.ReadWrite);
                                         System.IO.StreamWriter sw = new System.IO.StreamWriter(stream, Encoding.ASCII);
                                         sw.Write(tempdata);
                                         sw.Flush();
@@ -468,12 +473,18 @@ private void createChildNodesOnLoad(List<CDataBlock> childNodes)
                         break;
                     }
                 }
+                // The common part is cut back to its last separator, so that names which only begin
+                // alike do not count as a common folder.
+                while (equalChars > 0 && "\\/".IndexOf(m_HeaderAndPath[equalChars - 1]) < 0)
+                {
+                    equalChars--;
+                }
                 if (equalChars > 0)
                 {
-                    // One "..\\" is added for each backslash-separated token left over after the
+                    // One "..\\" is added for each token, split on "\\" or "/", left over after the
                     // common prefix.
                     string headerPartialPath = saveFileDialogHeader.InitialDirectory.Substring(equalChars);
-                    string[] tokens = headerPartialPath.Split("\\".ToCharArray());
+                    string[] tokens = headerPartialPath.Split("\\/".ToCharArray());
                     string exitPath = "";
                     for (int t = 0; t < tokens.Length; t++)
                     {
@@ -1092,7 +1103,7 @@ private bool ValidateNodeDrag(TreeNode nodeDragging, TreeNode nodeOver)
             string name = m_FileAndPath;
             if (name != "")
             {
-                name = m_FileAndPath.Substring(m_FileAndPath.LastIndexOf("\\") + 1);
+                name = m_FileAndPath.Substring(m_FileAndPath.LastIndexOfAny("\\/".ToCharArray()) + 1);
                 // Same base-name rule as the header. A file name with no dot throws here.
                 name = name.Substring(0, name.IndexOf("."));
                 if (bNeedsToSave)

@@ -1009,11 +1009,12 @@ private bool ValidateNodeDrag(TreeNode nodeDragging, TreeNode nodeOver)
 
         /// <summary>
         /// Effect is reset at the start of each drag, so it has to be set again by DragEnter or
-        /// DragOver before a drop is accepted.
+        /// DragOver before a drop is accepted. The dragged node is then carried as the drag data.
         /// </summary>
         private void treeView_ItemDrag(object sender, ItemDragEventArgs e)
         {
             m_CurrentDragEffect = DragDropEffects.None;
+            DoDragDrop(e.Item, DragDropEffects.Move);
         }
 
         private void treeView_DragDrop(object sender, DragEventArgs e)
@@ -1040,6 +1041,7 @@ private bool ValidateNodeDrag(TreeNode nodeDragging, TreeNode nodeOver)
                     // every view of that type shows the new parent.
                     addTreeNodeToAllNodesMatching(null, nodeOver, nodeToAdd);
                     treeView.SelectedNode = nodeToAdd;
+                    setNeedsToSave(true);
                 }
             }
         }

@@ -43,7 +43,7 @@ namespace HierarchicalViewer
                 string line = prop.Trim();
                 // Only lines starting with "<" are properties; other lines are ignored.
                 if ( line.StartsWith( "<" ) )
-                    m_Properties.Add( new CDataProperty( prop ) );
+                    m_Properties.Add( new CDataProperty( line ) );
 
             }
 

@@ -90,15 +90,15 @@ namespace HierarchicalViewer
                 cCloseTag = strTagOpen.Replace( "[", "[/" );
                 int cEndBlock = data.IndexOf( cCloseTag, cNextTagPos );
                 // Counts opening tags of the same name inside the current span; each extra one
-                // means a nested block of that name, so the search moves to the next close tag
-                // until the counts match.
-                for ( int Level = 0; CountSubStrs( strTagOpen, data.Substring( cNextTagPos, cEndBlock - cNextTagPos ) ) != Level && cEndBlock >= 0; Level++ )
+                // means a nested block of that name, so the search moves past this close tag to the
+                // next one until the counts match.
+                for ( int Level = 1; CountSubStrs( strTagOpen, data.Substring( cNextTagPos, cEndBlock - cNextTagPos ) ) != Level && cEndBlock >= 0; Level++ )
                 {
-                    cEndBlock = data.IndexOf( cCloseTag, cEndBlock );
+                    cEndBlock = data.IndexOf( cCloseTag, cEndBlock + 1 );
                 }
-                // The extra character past the close tag is kept in the block text, so a block
-                // string includes one trailing character.
-                Blocks.Add( data.Substring( cNextTagPos, cEndBlock - cNextTagPos + cCloseTag.Length + 1 ) );
+                // The extra character past the close tag, where there is one, is kept in the block
+                // text, so a block string includes one trailing character.
+                Blocks.Add( data.Substring( cNextTagPos, Math.Min( cEndBlock + cCloseTag.Length + 1, data.Length ) - cNextTagPos ) );
                 // Scanning resumes after the block and its trailing character, so a tag inside a
                 // block is never taken as top level.
                 cNextTagPos = cEndBlock + cCloseTag.Length + 1;

@@ -14,6 +14,12 @@ namespace HierarchicalViewer.Tests
             CDataBlock outer = file.GetBlocks("a")[0];
             Assert.Single(outer.GetProperties());
             Assert.Equal("1", outer.GetProperty("A").Value);
+
+            // A block inside one of the same name, and a file that ends right at a close tag.
+            CDataBlock same = new CDataFile(WriteFile(NewFolder(), "same.hie", "[A]\r\n[A]\r\n<INTEGER>a:2\r\n[/A]\r\n<INTEGER>a:1\r\n[/A]\r\n")).GetBlocks("A")[0];
+            Assert.Equal("1", same.GetProperty("a").Value);
+            Assert.Equal("2", same.GetSubBlocks("A")[0].GetProperty("a").Value);
+            Assert.Equal("1", new CDataFile(WriteFile(NewFolder(), "end.hie", "[A]\r\n<INTEGER>a:1\r\n[/A]")).GetBlocks("A")[0].GetProperty("a").Value);
         }
 
         [Fact]

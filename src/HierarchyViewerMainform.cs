@@ -58,8 +58,9 @@ namespace HierarchicalViewer
                 string fileName = commandLineArgs[1];
                 string dirName = System.IO.Path.GetDirectoryName(fileName);
                 // Leading backslashes are trimmed, so a Windows path like "\foo" is checked as "foo"
-                // and counts as relative; a leading "/" (an absolute path under Mono) stays rooted.
-                dirName = dirName.TrimStart("\\".ToCharArray());
+                // and counts as relative; a network path ("\\server") and a leading "/" (an absolute
+                // path under Mono) stay rooted.
+                dirName = dirName.StartsWith("\\\\") ? dirName : dirName.TrimStart("\\".ToCharArray());
                 if (System.IO.Path.IsPathRooted(dirName) == false)
                 {
                     fileName = System.IO.Path.Combine(System.IO.Directory.GetCurrentDirectory(), fileName.TrimStart("\\/".ToCharArray()));
@@ -274,7 +275,7 @@ private void createChildNodesOnLoad(List<CDataBlock> childNodes)
             }
 
             string headerName = m_HeaderAndPath.Substring(m_HeaderAndPath.LastIndexOfAny("\\/".ToCharArray()) + 1);
-            headerName = headerName.Substring(0, headerName.IndexOf("."));
+            headerName = headerName.Split('.')[0];
             if (headerName == "")
             {
                 return;
@@ -614,6 +615,18 @@ private void createChildNodesOnLoad(List<CDataBlock> childNodes)
             }
         }
 
+        private void renameAllTreeNodesMatching(TreeNodeCollection nodeList, string nodeName, string newName)
+        {
+            foreach (TreeNode childNode in nodeList)
+            {
+                if (childNode.Text == nodeName)
+                {
+                    childNode.Text = newName;
+                }
+                renameAllTreeNodesMatching(childNode.Nodes, nodeName, newName);
+            }
+        }
+
         /// <summary>
         /// Adds a copy of nodeToAdd under every node, at any depth, whose text matches nodeMatching
         /// but is not nodeMatching itself. Subtrees that already contain nodeToAdd's name are
@@ -777,13 +790,14 @@ private void createChildNodesOnLoad(List<CDataBlock> childNodes)
             
             if (m_NodeIDs.ContainsKey(e.Node.Text))
             {
-                if (e.Label != null)
+                if (e.Label != null && e.Label != e.Node.Text)
                 {
                     // The ID moves to the new key before the old key is removed, so the type keeps
-                    // its ID across a rename. Only the root's key changes. Copies of the node that
-                    // appear under other roots keep the old text until they are rebuilt.
+                    // its ID across a rename. Copies of the node that appear under other roots take
+                    // the new name too.
                     m_NodeIDs[e .Label] = m_NodeIDs[e.Node.Text ];
                     m_NodeIDs.Remove(e.Node.Text);
+                    renameAllTreeNodesMatching(treeView.Nodes, e.Node.Text, e.Label);
                     setNeedsToSave(true);
                 }
             }
@@ -870,6 +884,9 @@ private void createChildNodesOnLoad(List<CDataBlock> childNodes)
                     foreach (string var in items)
                     {
                         TreeNode node = getTreeNodeByName(var);
+                        // A root that was never expanded holds only its direct parents, so its
+                        // whole chain is rebuilt before the check.
+                        expandTreeNode(node);
 
                         // Both directions are checked, so neither type already holds the other
                         // anywhere in its subtree. That is what stops a cycle from being created.
@@ -929,7 +946,8 @@ private void createChildNodesOnLoad(List<CDataBlock> childNodes)
 
         private void treeView_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            if (treeView.SelectedNode != null)
+            // Only a root is renamed; the nodes under it are the types it inherits.
+            if (treeView.SelectedNode != null && treeView.SelectedNode.Parent == null)
             {
                 treeView.LabelEdit = true;
                 treeView.SelectedNode.BeginEdit();
@@ -1021,6 +1039,11 @@ private bool ValidateNodeDrag(TreeNode nodeDragging, TreeNode nodeOver)
         {
             TreeNode nodeDragging = GetTreeNodeFromDragData(e.Data);
             TreeNode nodeOver = GetTreeNodeOver(e.X, e.Y);
+            // As for Add inheritance, the dragged node's whole chain is rebuilt before the check.
+            if (nodeDragging != null)
+            {
+                expandTreeNode(nodeDragging);
+            }
 
             if (nodeDragging == null || ValidateNodeDrag(nodeDragging, nodeOver) == false)
             {
@@ -1106,8 +1129,8 @@ private bool ValidateNodeDrag(TreeNode nodeDragging, TreeNode nodeOver)
             if (name != "")
             {
                 name = m_FileAndPath.Substring(m_FileAndPath.LastIndexOfAny("\\/".ToCharArray()) + 1);
-                // Same base-name rule as the header. A file name with no dot throws here.
-                name = name.Substring(0, name.IndexOf("."));
+                // Same base-name rule as the header. A file name with no dot is kept whole.
+                name = name.Split('.')[0];
                 if (bNeedsToSave)
                 {
                     name += "*";

@@ -235,6 +235,25 @@ namespace HierarchicalViewer.Tests
         }
 
         /// <summary>
+        /// Waits up to 20 seconds for a window with exactly this title.
+        /// </summary>
+        public static bool WindowShown(string title)
+        {
+            for (int second = 0; second < 20; second++)
+            {
+                Process search = Process.Start(new ProcessStartInfo("xdotool", "search --name \"^" + title + "$\"") { UseShellExecute = false, RedirectStandardOutput = true });
+                search.StandardOutput.ReadToEnd();
+                search.WaitForExit();
+                if (search.ExitCode == 0)
+                {
+                    return true;
+                }
+                System.Threading.Thread.Sleep(1000);
+            }
+            return false;
+        }
+
+        /// <summary>
         /// Drags one node onto another with the X pointer (xdotool), pumping events meanwhile.
         /// </summary>
         public static void Drag(HierarchyViewerMainform form, TreeNode from, TreeNode to)

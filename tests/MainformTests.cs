@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Windows.Forms;
 using Xunit;
 using static HierarchicalViewer.Tests.FormDriver;
@@ -41,6 +43,32 @@ namespace HierarchicalViewer.Tests
         }
 
         [Fact]
+        public void CommandLineOpensARelativePathAndKeepsIt()
+        {
+            // The program itself, started in a folder with a path relative to it, to a file whose
+            // name has no dot.
+            string folder = NewFolder();
+            WriteFile(Directory.CreateDirectory(Path.Combine(folder, "hv")).FullName, "relative", string.Format(Units, ""));
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + typeof(HierarchyViewerMainform).Assembly.Location + "\" hv/relative");
+            start.WorkingDirectory = folder;
+            start.UseShellExecute = false;
+            using (Process program = Process.Start(start))
+            {
+                try
+                {
+                    Assert.True(WindowShown("Hierarchical Viewer - relative"));
+                }
+                finally
+                {
+                    if (!program.HasExited)
+                    {
+                        program.Kill();
+                    }
+                }
+            }
+        }
+
+        [Fact]
         public void ExpandingRootRebuildsInheritedChain()
         {
             TreeNode lightTank = Root(LoadUnits(), "Light Tank");
@@ -76,12 +104,29 @@ namespace HierarchicalViewer.Tests
             Assert.Equal(1, ids["Heavy Tank"]);
             Assert.False(ids.ContainsKey("Tank"));
             Assert.NotNull(Root(form, "Heavy Tank"));
+            Assert.Equal("Heavy Tank", Names(Root(form, "Light Tank").Nodes));
+
+            // Only a root is renamed: the nodes under it are the types it inherits.
+            Root(form, "Aircraft").Expand();
+            Rename(form, Root(form, "Aircraft").Nodes[0], "Machine");
+            Assert.Equal(0, ids["Vehicle"]);
+            Assert.False(ids.ContainsKey("Machine"));
+
+            // A label ended unchanged.
+            Call(form, "treeView_AfterLabelEdit", Tree(form), new NodeLabelEditEventArgs(Root(form, "Aircraft"), "Aircraft"));
+            Assert.Equal(3, ids["Aircraft"]);
         }
 
         [Fact]
         public void AddInheritanceAddsTheChosenTypesAndRefusesACycle()
         {
             HierarchyViewerMainform form = LoadUnits();
+            // Light Tank inherits Vehicle through Tank, though Light Tank was never expanded.
+            AnswerItems("Light Tank");
+            ContextMenu(form, Root(form, "Vehicle"), "Add inheritance");
+            Assert.Equal(0, Root(form, "Vehicle").Nodes.Count);
+            Assert.Equal("Node LIGHT TANK already inherits from VEHICLE", Status(form));
+
             AnswerItems("Light Tank", "Aircraft");
             ContextMenu(form, Root(form, "Vehicle"), "Add inheritance");
             Assert.Equal(0, Root(form, "Vehicle").Nodes.Count);
@@ -114,6 +159,10 @@ namespace HierarchicalViewer.Tests
         public void DragOntoRootAddsTheTypeAndRefusesACycle()
         {
             HierarchyViewerMainform form = LoadUnits();
+            Drag(form, Root(form, "Light Tank"), Root(form, "Vehicle"));
+            Assert.Equal(0, Root(form, "Vehicle").Nodes.Count);
+            Assert.Equal("Node LIGHT TANK already inherits from VEHICLE", Status(form));
+
             Drag(form, Root(form, "Aircraft"), Root(form, "Vehicle"));
             Assert.Equal(0, Root(form, "Vehicle").Nodes.Count);
             Assert.Equal("Node AIRCRAFT already inherits from VEHICLE", Status(form));

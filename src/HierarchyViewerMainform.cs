@@ -396,7 +396,7 @@ private void createChildNodesOnLoad(List<CDataBlock> childNodes)
                     {
                         // Depth 0 gives the bare key "child", which is the only key the loader
                         // reads back.
-                        sw.WriteLine("<INTEGER>child" + (depth == 0 ? "" : depth.ToString()) + ":" + ((int)m_NodeIDs[childNode.Text]));
+                        sw.WriteLine("<INTEGER>child" + (depth == 0 ? "" : depth.ToString()) + ":" + m_NodeIDs[childNode.Text]);
                     }
                     currentListOfNodes.Add(childNode.Text);
                     saveNode(childNode, sw, currentListOfNodes, depth + 1);
@@ -420,7 +420,7 @@ private void createChildNodesOnLoad(List<CDataBlock> childNodes)
                     currentListOfNodes.Add(node.Text);
 
                     sw.WriteLine("[" + node.Text + "]");
-                    sw.WriteLine("<INTEGER>ID:" + (m_NodeIDs[node.Text]).ToString());
+                    sw.WriteLine("<INTEGER>ID:" + m_NodeIDs[node.Text].ToString());
                     saveNode(node, sw, currentListOfNodes, 0);
                     sw.WriteLine("[/" + node.Text + "]");
                 }
@@ -978,7 +978,7 @@ if (data != null)
 {
 
 
-                return (TreeNode)(data);
+                return (TreeNode)data;
 }
 return null;
 }

@@ -337,47 +337,35 @@ private void createChildNodesOnLoad(List<CDataBlock> childNodes)
             tempsw.Flush();
             tempsw.Close();
             tempstream.Close();
+            bool different = false;
+            string tempdata = "";
+            if (File.Exists(tempFile))
             {
-                bool different = false;
-                string tempdata = "";
+                StreamReader tempsr = new StreamReader(tempFile);
+                tempdata = tempsr.ReadToEnd();
+                tempsr.Close();
+                // The temp file exists, so the header is assumed to differ until its
+                // on-disk text is shown to match.
+                different = true;
+            }
+            if (File.Exists(headerFile))
+            {
+                StreamReader sr = new StreamReader(headerFile);
+                string data = sr.ReadToEnd();
+                sr.Close();
+                if (data == tempdata)
                 {
-                    if (File.Exists(tempFile))
-                    {
-                        StreamReader tempsr = new StreamReader(tempFile);
-                        tempdata = tempsr.ReadToEnd();
-                        tempsr.Close();
-                        // The temp file exists, so the header is assumed to differ until its
-                        // on-disk text is shown to match.
-                        different = true;
-                    }
-                    {
-                        {
-                            if (File.Exists(headerFile))
-                            {
-                                StreamReader sr = new StreamReader(headerFile);
-                                string data = sr.ReadToEnd();
-                                sr.Close();
-                                if (data == tempdata)
-                                {
-                                    different = false;
-                                }
-                            }
-                            {
-                                {
-                                    if (different)
-                                    {
-                                        System.IO.FileStream stream = new System.IO.FileStream(headerFile, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.ReadWrite);
-                                        System.IO.StreamWriter sw = new System.IO.StreamWriter(stream, Encoding.ASCII);
-                                        sw.Write(tempdata);
-                                        sw.Flush();
-                                        sw.Close();
-                                        stream.Close();
-                                    }
-                                }
-                            }
-                        }
-                    }
+                    different = false;
                 }
+            }
+            if (different)
+            {
+                System.IO.FileStream stream = new System.IO.FileStream(headerFile, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.ReadWrite);
+                System.IO.StreamWriter sw = new System.IO.StreamWriter(stream, Encoding.ASCII);
+                sw.Write(tempdata);
+                sw.Flush();
+                sw.Close();
+                stream.Close();
             }
         }
 

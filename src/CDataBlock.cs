@@ -13,15 +13,15 @@ namespace HierarchicalViewer
         public CDataBlock( string data )
         {
             m_Name = GetTagName( data );
-            string cOpenTag = "[" + m_Name + "]";
-            string cCloseTag = cOpenTag.Replace( "[", "[/" );
+            string openTag = "[" + m_Name + "]";
+            string closeTag = openTag.Replace( "[", "[/" );
             // The block's own tags are stripped so only its body is parsed for sub blocks and
             // properties.
-            int cDataStart = data.IndexOf( cOpenTag ) + cOpenTag.Length;
+            int dataStart = data.IndexOf( openTag ) + openTag.Length;
             // LastIndexOf takes the outermost close tag, so nested blocks of the same name stay in
             // the body.
-            int cDataEnd = data.LastIndexOf( cCloseTag );
-            data = data.Substring( cDataStart, cDataEnd - cDataStart );
+            int dataEnd = data.LastIndexOf( closeTag );
+            data = data.Substring( dataStart, dataEnd - dataStart );
             // find sub blocks 
             List<string> strBlocks = CDataFile.SplitTopLevelBlocks( data );
 

@@ -72,36 +72,36 @@ namespace HierarchicalViewer
         public static List<string> SplitTopLevelBlocks( string data )
         {
             List<string> Blocks = new List<string>();
-            int cNextTagPos = 0;
+            int nextTagPos = 0;
             string strTagOpen = "";
-            string cCloseTag = "";
-            while ( cNextTagPos < data.Length )
+            string closeTag = "";
+            while ( nextTagPos < data.Length )
             {
-                cNextTagPos = data.IndexOf( "[", cNextTagPos );
-                if ( cNextTagPos < 0 )
+                nextTagPos = data.IndexOf( "[", nextTagPos );
+                if ( nextTagPos < 0 )
                 {
                     return Blocks;
                 }
 
                 // Assumes every "[" has a matching "]" after it; the open tag includes both
                 // brackets.
-                int endTag = data.IndexOf( ']', cNextTagPos );
-                strTagOpen = data.Substring( cNextTagPos, endTag - cNextTagPos + 1 );
-                cCloseTag = strTagOpen.Replace( "[", "[/" );
-                int cEndBlock = data.IndexOf( cCloseTag, cNextTagPos );
+                int endTag = data.IndexOf( ']', nextTagPos );
+                strTagOpen = data.Substring( nextTagPos, endTag - nextTagPos + 1 );
+                closeTag = strTagOpen.Replace( "[", "[/" );
+                int endBlock = data.IndexOf( closeTag, nextTagPos );
                 // Counts opening tags of the same name inside the current span; each extra one
                 // means a nested block of that name, so the search moves past this close tag to the
                 // next one until the counts match.
-                for ( int Level = 1; CountSubStrs( strTagOpen, data.Substring( cNextTagPos, cEndBlock - cNextTagPos ) ) != Level && cEndBlock >= 0; Level++ )
+                for ( int Level = 1; CountSubStrs( strTagOpen, data.Substring( nextTagPos, endBlock - nextTagPos ) ) != Level && endBlock >= 0; Level++ )
                 {
-                    cEndBlock = data.IndexOf( cCloseTag, cEndBlock + 1 );
+                    endBlock = data.IndexOf( closeTag, endBlock + 1 );
                 }
                 // The extra character past the close tag, where there is one, is kept in the block
                 // text, so a block string includes one trailing character.
-                Blocks.Add( data.Substring( cNextTagPos, Math.Min( cEndBlock + cCloseTag.Length + 1, data.Length ) - cNextTagPos ) );
+                Blocks.Add( data.Substring( nextTagPos, Math.Min( endBlock + closeTag.Length + 1, data.Length ) - nextTagPos ) );
                 // Scanning resumes after the block and its trailing character, so a tag inside a
                 // block is never taken as top level.
-                cNextTagPos = cEndBlock + cCloseTag.Length + 1;
+                nextTagPos = endBlock + closeTag.Length + 1;
             }
 
 

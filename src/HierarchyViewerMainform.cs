@@ -712,7 +712,7 @@ private void createChildNodesOnLoad(List<CDataBlock> childNodes)
         {
             if (parentNode.Text == node.Text)
             {
-                TreeNode root = GetTreeNodeParent(parentNode);
+                TreeNode root = GetTreeNodeRoot(parentNode);
                 return "Node " + root.Text.ToUpper() + " already inherits from " + node.Text.ToUpper();
             }
 
@@ -727,7 +727,7 @@ private void createChildNodesOnLoad(List<CDataBlock> childNodes)
             return "";
         }
 
-        private TreeNode GetTreeNodeParent(TreeNode node)
+        private TreeNode GetTreeNodeRoot(TreeNode node)
         {
             while (node.Parent != null)
             {
@@ -832,17 +832,17 @@ private void createChildNodesOnLoad(List<CDataBlock> childNodes)
         {
             if (e.ClickedItem.Text.StartsWith("Delete"))
             {
-                TreeNode parent = treeView.SelectedNode;
-                if (parent.Parent == null)
+                TreeNode selectedNode = treeView.SelectedNode;
+                if (selectedNode.Parent == null)
                 {
                     // Deleting a root removes every node with that name anywhere in the tree. Its
                     // m_NodeIDs entry stays, and the text is no longer a root.
                     deleteAllTreeNodesMatching(null, treeView.SelectedNode.Text);
                 }
-                if (parent.Parent != null)
+                if (selectedNode.Parent != null)
                 {
                     // Deleting a direct child removes only that inheritance link.
-                    parent.Parent.Nodes.Remove(parent);
+                    selectedNode.Parent.Nodes.Remove(selectedNode);
                 }
 
                 treeView.SelectedNode = null;
@@ -869,9 +869,9 @@ private void createChildNodesOnLoad(List<CDataBlock> childNodes)
                     List<string> items = m_InheriteWindow.getItemsSelected();
                     // make sure when we select our nodes to inherit from that one does not already parent the other node.
                     string errorMessage = "";
-                    foreach (string var in items)
+                    foreach (string itemName in items)
                     {
-                        TreeNode node = getTreeNodeByName(var);
+                        TreeNode node = getTreeNodeByName(itemName);
                         // A root that was never expanded holds only its direct parents, so its
                         // whole chain is rebuilt before the check.
                         expandTreeNode(node);
@@ -892,9 +892,9 @@ private void createChildNodesOnLoad(List<CDataBlock> childNodes)
                     // Nothing is added unless every selected item passed the check.
                     if (errorMessage == "")
                     {
-                        foreach (string var in items)
+                        foreach (string itemName in items)
                         {
-                            TreeNode node = new TreeNode(var);
+                            TreeNode node = new TreeNode(itemName);
                             parent.Nodes.Add(node);
                             setNeedsToSave(true);
                         }
@@ -991,7 +991,7 @@ private bool ValidateNodeDrag(TreeNode nodeDragging, TreeNode nodeOver)
             }
 
             // nodeOver is already a root here, so this returns nodeOver.
-            TreeNode nodeParent = GetTreeNodeParent(nodeOver);
+            TreeNode nodeParent = GetTreeNodeRoot(nodeOver);
             // can't drag root node onto anything that is already a child
             string errorMessage = TreeNodeAlreadyExistsInParent(nodeParent, nodeDragging);
             if (errorMessage != "")
